@@ -30,7 +30,7 @@ namespace FutbolChapas
         {
             if (TouchPanel.GetState().Count > 2)
             {
-                Game1.estado = 1;
+                Game1.estado = Game1.MENU;
             }
         }
 

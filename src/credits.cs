@@ -26,7 +26,7 @@ namespace FutbolChapas
         public void update()
         {
 			if (TouchPanel.GetState().Count > 2)
-				Game1.estado = 1;
+				Game1.estado = Game1.MENU;
         }
     }
 }

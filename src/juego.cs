@@ -83,7 +83,7 @@ namespace FutbolChapas
 
         public void update()
         {
-            if (Game1.estado != 0) return;
+            if (Game1.estado != Game1.JUEGO) return;
 
             TouchCollection touch = TouchPanel.GetState();
 
@@ -267,7 +267,7 @@ namespace FutbolChapas
 
         public void draw(SpriteBatch spriteBatch)
         {
-            if (Game1.estado != 0) return;
+            if (Game1.estado != Game1.JUEGO) return;
 
             spriteBatch.Begin();
             spriteBatch.DrawString(game.fuente, puntuacion[0].ToString(), new Vector2(260, 15), color1);
