@@ -36,7 +36,7 @@ namespace FutbolChapas
         Texture2D TbotonUp;
         Texture2D TbotonDown;
 
-        public Texture2D bola;
+        public Texture2D Tchapa;
         public Texture2D flecha;
         public Texture2D porteria;
         public Texture2D Tcreditos;
@@ -142,7 +142,7 @@ namespace FutbolChapas
             TbotonUp = Content.Load<Texture2D>("botoneup");
             TbotonDown = Content.Load<Texture2D>("botonedown");
 
-            bola = Content.Load<Texture2D>("chapas");
+            Tchapa = Content.Load<Texture2D>("chapas");
             flecha = Content.Load<Texture2D>("flecha2");
 
             porteria = Content.Load<Texture2D>("cutreporteria");

@@ -68,12 +68,12 @@ namespace FutbolChapas
 
             for (int i = 0; i < jugadoresporequipo; i++)
             {
-                chapas.Add(new Chapa(new Vector2(60, 120 * i + 120), game.bola, color1, 1, game.flecha));                
+                chapas.Add(new Chapa(new Vector2(60, 120 * i + 120), game.Tchapa, color1, 1, game.flecha));                
             }
 
             for (int i = 0; i < jugadoresporequipo; i++)
             {
-                chapas.Add(new Chapa(new Vector2(740, 120 * i + 120), game.bola, color2, 2, game.flecha));                
+                chapas.Add(new Chapa(new Vector2(740, 120 * i + 120), game.Tchapa, color2, 2, game.flecha));                
             }
             
             chapas.Add(new Chapa(new Vector2(400, 240), game.Tbalon, colorpelota, 0, game.flecha));
